@@ -60,7 +60,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         PlayerPrefs.SetInt("ChartBoastPart", 1);
         Debug.Log("Hide Banner and Log Screen Event Call Sent");
 
-        ConsoliGSSUtills.logScreen("User started playing : "+selectedLevel_Prefs);
+        ConsoliPELDERIXUtills.logScreen("User started playing : "+selectedLevel_Prefs);
         // A selected level past the array length activates no level object.
         if( selectedLevel_Prefs <= totalLevels.Length ){
            loadNextLevel(selectedLevel_Prefs);
@@ -279,7 +279,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
             SoundManager_Script._instance.gp_Sound_Stop();
         }
          Debug.Log("Interstitial Call Sent Now Show Ad = Pause Interstitial");
-        ConsoliGSSUtills.showAd(3);
+        ConsoliPELDERIXUtills.showAd(3);
 
         hide_all_game_play_buttons();
        
@@ -345,7 +345,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         // Only the first of fail or complete takes effect per scene load; later calls from timers
         // or delayed coroutines do nothing until the scene is loaded again.
         if(!level_complete_or_fail_event){
-            ConsoliGSSUtills.logScreen("User Failed LevelNo : " + selectedLevel_Prefs);
+            ConsoliPELDERIXUtills.logScreen("User Failed LevelNo : " + selectedLevel_Prefs);
             level_complete_or_fail_event = true;
             GP_sound.SetActive(false);
             if ( SoundManager_Script._instance != null)
@@ -366,7 +366,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         if(!level_complete_or_fail_event){
             level_complete_or_fail_event = true;
             
-            ConsoliGSSUtills.logScreen("User Completed LevelNo : " + selectedLevel_Prefs);
+            ConsoliPELDERIXUtills.logScreen("User Completed LevelNo : " + selectedLevel_Prefs);
             // Unlocking only advances when the highest unlocked level is beaten: selected 2 with
             // unlocked 2 gives unlocked 3, while replaying level 1 with 3 unlocked changes
             // nothing.
@@ -434,7 +434,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
             displayAdsOnce = true;
             PlayerPrefs.SetInt("ChartBoastPart", 1); // Use to  Load coming from GP from ChartBoost or not
             Debug.Log("Interstitial Call Sent Now Show Ad = Gameplay(Fail/Complete) Interstitial");
-            ConsoliGSSUtills.showAd(2);
+            ConsoliPELDERIXUtills.showAd(2);
         }
     }
 
