@@ -149,7 +149,7 @@ public static class Program
     /// </summary>
     static void Fill(Component script)
     {
-        foreach (FieldInfo field in script.GetType().GetFields())
+        foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (field.GetValue(script) != null) continue;
             System.Type type = field.FieldType;

@@ -234,7 +234,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         // used next matches loadNextLevel.
         GameObject shipp = GameObject.Find("Shipp");
         shipp.SetActive(false);
-        totalLevels[selectedLevel_Prefs].GetComponent<LevelModels>().level_Initialize();
+        totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModels>().level_Initialize();
         skip_Button_Deactivated();
         Debug.Log("Skip button clicked");
     }
@@ -422,8 +422,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
     void loadNextLevel(int levelNumber)
     {
        Debug.Log("levelNumber is :" + levelNumber);
-       // The level number is used directly as the totalLevels index, not number minus one.
-       totalLevels[levelNumber].SetActive(true);
+       // Level numbers start at 1, so level n is totalLevels[n - 1].
+       totalLevels[levelNumber - 1].SetActive(true);
     }
     void showAds()
     {

@@ -110,7 +110,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     /// </summary>
     public void showRewardedVideo()
     {
-        PlayerPrefs.SetInt("unlockLevel", PlayerPrefs.GetInt("unlockLevel") + 1);
+        PlayerPrefs.SetInt("unlockLevel", PlayerPrefs.GetInt("unlockLevel", 1) + 1);
 
         level_selection_initaliztion();
     }
