@@ -83,7 +83,7 @@ public static class Program
                     throw new ArgumentException("commands: click NAME, slide NAME VALUE, kill FISH, event OBJECT.METHOD, escape, wait SECONDS, show");
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.WriteLine("Can't do '" + line + "': " + e.Message);
         }
