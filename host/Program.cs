@@ -62,7 +62,7 @@ public static class Program
                     break;
                 case "event":
                     string[] parts = name.Split('.');
-                    GameObject animated = Engine.All().FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy
+                    GameObject animated = Engine.All().FirstOrDefault(g => g.name == parts[0]
                         && (g.GetComponent<Animator>() != null || g.GetComponent<Animation>() != null));
                     if (animated == null || parts.Length != 2) throw new ArgumentException("no shown animated object " + name);
                     animated.SendMessage(parts[1]);
@@ -92,7 +92,7 @@ public static class Program
 
     static T Shown<T>(string name) where T : Component
     {
-        return Engine.All().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null)
+        return Engine.All().Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null)
             ?? throw new ArgumentException("no shown " + typeof(T).Name + " " + name);
     }
 

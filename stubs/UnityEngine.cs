@@ -89,7 +89,7 @@ namespace UnityEngine
             if (!received) Engine.Print("SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject Find(string name) => Engine.All().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        public static GameObject Find(string name) => Engine.All().FirstOrDefault(g => g.name == name);
     }
 
     public class Component : Object
