@@ -102,8 +102,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 
     void Update()
     {
-        // On Android the back key arrives as Escape, so back also pauses.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // On Android the back key arrives as Escape, so back also pauses until the level has ended.
+        if (Input.GetKeyDown(KeyCode.Escape) && !level_complete_or_fail_event)
         {
             pause_game_play();
         }

@@ -20,10 +20,10 @@ public class Hint_Populate_Data : MonoBehaviour {
 
 	IEnumerator showHint(){
 		// A repeat of the previous index is redrawn at once without the 2 s wait, so no hint shows
-		// twice in a row.
+		// twice in a row, unless there is only one hint.
 		display_hintNumber = Random.Range (0, hint_data.Length);
 
-		if (display_hintNumber != previousHint) {
+		if (display_hintNumber != previousHint || hint_data.Length == 1) {
 			GetComponent<Text> ().text = "Hint: " + hint_data [display_hintNumber];
 			previousHint = display_hintNumber;
 			yield return new WaitForSeconds(2f);

@@ -322,6 +322,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         main_menu_screen.SetActive(false);
         level_selection.SetActive(true);
         inLevelSelection = true;
+        PlayerPrefs.SetInt("Selected_level", Levelcounter + 1);
         level_selection_initaliztion();
     }
 
@@ -356,7 +357,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             case 3:
                 QualitySettings.SetQualityLevel(5, false);
                 QualitySettings.vSyncCount = 0;
-                QualitySettings.antiAliasing = 1;
+                QualitySettings.antiAliasing = 2;
 
                 lowCheck.SetActive(false);
                 mediumCheck.SetActive(false);
@@ -391,12 +392,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     }
 
     /// <summary>
-    /// Hides child 0 of each unlocked card. The default of 1 keeps the first level open when the
-    /// key is missing.
+    /// Hides child 0 of each unlocked card and lets Play start only an unlocked selection. The
+    /// default of 1 keeps the first level open when the key is missing.
     /// </summary>
     public void levelCheck()
     {
         playerPrefUnlockValue = PlayerPrefs.GetInt("unlockLevel", 1);
+        playButtonLSS.GetComponent<Button>().interactable = PlayerPrefs.GetInt("Selected_level") <= playerPrefUnlockValue;
 
         for (int i = 0; i < playerPrefUnlockValue && i < level.Length; i++)
         {

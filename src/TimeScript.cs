@@ -21,11 +21,12 @@ public class TimeScript : MonoBehaviour
     void Start()
     {
         val = 1 / TimerVal;
-        TimerText.text = TimerVal.ToString();
+        TimerText.text = mm_ss ? string.Format("{0:00}:{1:00}", Mathf.Floor(TimerVal / 60), TimerVal % 60) : TimerVal.ToString();
     }
 
     void OnEnable()
     {
+        StopAllCoroutines();
         StartCoroutine(TimeCounter());
     }
 
@@ -37,7 +38,7 @@ public class TimeScript : MonoBehaviour
 
     /// <summary>
     /// Each tick starts the next one. Stop freezes the value and the text but the chain keeps
-    /// running. Re-enabling starts another chain. With mm_ss, 125 shows "02:05".
+    /// running. Re-enabling restarts the chain. With mm_ss, 125 shows "02:05".
     /// </summary>
     IEnumerator TimeCounter()
     {

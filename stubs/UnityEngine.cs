@@ -118,6 +118,8 @@ namespace UnityEngine
             var r = new Engine.Routine { owner = this, body = routine };
             if (gameObject.activeInHierarchy && Engine.Step(r) && gameObject.activeInHierarchy) Engine.routines.Add(r);
         }
+
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
 
     public class Transform : Component

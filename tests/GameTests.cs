@@ -166,11 +166,14 @@ public class GameTests
     [Fact]
     public void RewardedVideoUnlocksTheNextLevel()
     {
-        Do("click PlayButton", "click WatchVideo");
+        Do("click PlayButton", "click RightArrow");
+        Assert.False(Find("playButtonLSS").GetComponent<Button>().interactable);
+        Do("click WatchVideo");
         Assert.True(Logged("Ad shown: rewarded video"));
         Assert.Equal(2, PlayerPrefs.GetInt("unlockLevel"));
         Assert.False(Locked(2));
         Assert.True(Locked(3));
+        Assert.True(Find("playButtonLSS").GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -313,6 +316,8 @@ public class GameTests
         Do("escape", "click Home", "wait 0.1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Single(Engine.All(true), g => g.GetComponent<SoundManager_Script>() != null);
+        Do("click PlayButton", "click playButtonLSS", "wait 2.5");
+        Assert.True(Find("Level_1").activeSelf);
 
         Program.Start();
         Play(4);
@@ -377,6 +382,13 @@ public class GameTests
             Do("wait 2");
             Assert.NotEqual(shown, shown = hint.GetComponent<Text>().text);
         }
+        var single = new GameObject("single");
+        single.SetActive(false);
+        single.AddComponent<Text>();
+        single.AddComponent<Hint_Populate_Data>().hint_data = new[] { "c" };
+        single.SetActive(true);
+        Do("wait 2");
+        Assert.Equal("Hint: c", single.GetComponent<Text>().text);
     }
 
     [Fact]
