@@ -423,7 +423,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy != on) return;
                 if (b.enabledNow == on) continue;
                 b.enabledNow = on;
-                if (!on) routines.RemoveAll(r => r.owner == b);
+                if (!on) b.StopAllCoroutines();
                 Call(b, on ? "OnEnable" : "OnDisable");
                 if (go.activeInHierarchy != on) return;
             }
