@@ -17,14 +17,14 @@ public class RemoveFishBody : MonoBehaviour
             anim = GetComponent<Animation>();
             anim["Death"].speed = 0.25f;
         }
-        StartCoroutine(removeBodyRuotine());
+        StartCoroutine(removeBodyRoutine());
     }
 
     /// <summary>
     /// Gravity is turned off after 0.25 s and the object is destroyed 4 s later, about 4.25 s in
     /// total.
     /// </summary>
-    IEnumerator removeBodyRuotine()
+    IEnumerator removeBodyRoutine()
     {
         yield return new WaitForSeconds(0.25f);
         gameObject.GetComponent<Rigidbody>().useGravity = false;
