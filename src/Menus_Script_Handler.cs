@@ -41,7 +41,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     public GameObject[] level;
     public int playerPrefUnlockValue;
     public int playerPrefSelectedValue;
-    Color aplhaValue;
+    Color alphaValue;
     Image img;
     public int Levelcounter = 0;
 
@@ -220,13 +220,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     }
 
     #region AboutUsDialoug
-    public void aboutUsDialoug(bool temp)
+    public void aboutUsDialoug(bool show)
     {
-        if (temp == true)
+        if (show == true)
         {
             aboutUs_Dialoug.SetActive(true);
         }
-        else if (temp == false)
+        else if (show == false)
         {
             aboutUs_Dialoug.SetActive(false);
         }
@@ -234,13 +234,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     #endregion
 
     #region SettingsDialoug
-    public void settingsDialoug(bool temp)
+    public void settingsDialoug(bool show)
     {
-        if (temp == true)
+        if (show == true)
         {
             settings_Dialoug.SetActive(true);
         }
-        else if (temp == false)
+        else if (show == false)
         {
             settings_Dialoug.SetActive(false);
         }
@@ -330,11 +330,11 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     /// Values 1, 2 and 3 select quality indices 1, 3 and 5; any other value changes nothing.
     /// Passing false leaves out the expensive changes when switching.
     /// </summary>
-    public void changeQuality_Settings(int temp)
+    public void changeQuality_Settings(int quality)
     {
 
 
-        switch (temp)
+        switch (quality)
         {
             case 1:
                 QualitySettings.SetQualityLevel(1, false);
